@@ -72,6 +72,7 @@ public class ScriptMsgWindow : MonoBehaviour
 			}
 		}		
 		gaddTextid[msgwid] = -1;
+		gaddText[msgwid] = string.Empty;
 	}
 	
 	public static void setColPal(int palid, float r, float g, float b, float a)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 
 public class ScriptCGLayer : MonoBehaviour {
-	private const int MAXOBJ = 5;
+	private const int MAXOBJ = 28;
 	private const int MAXLAYER = 1000;
 	private const bool FLAGINIT	= true;
 	private const string DEFSHADER = "Diffuse";

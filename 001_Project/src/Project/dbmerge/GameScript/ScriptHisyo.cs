@@ -53,16 +53,30 @@ public class ScriptHisyo : MonoBehaviour {
 	// プラグインスクリプトの開始
   ///////////////////////////////////////////////////////////
 	private static void startPlugins(){
-		ScriptLevel1.Start();
-		ScriptSystemMenu.Start();
+		if(ON_ScriptConvKaruna){
+			ScriptConvKaruna.Start();
+		}
+		if(ON_ScriptLevel1){
+			ScriptLevel1.Start();
+		}
+		if(ON_ScriptSystemMenu){
+			ScriptSystemMenu.Start();
+		}
 	}
 
   ///////////////////////////////////////////////////////////
 	// プラグインスクリプトの定期更新
   ///////////////////////////////////////////////////////////
 	private static void updatePlugins(){
-		ScriptLevel1.Update();
-		ScriptSystemMenu.Update();
+		if(ON_ScriptConvKaruna){
+			ScriptConvKaruna.Update();
+		}
+		if(ON_ScriptLevel1){
+			ScriptLevel1.Update();
+		}
+		if(ON_ScriptSystemMenu){
+			ScriptSystemMenu.Update();
+		}
 	}
 
   ///////////////////////////////////////////////////////////

@@ -684,6 +684,7 @@ public class ScriptConvKaruna : MonoBehaviour
             {
                 int num = int.Parse(words[1]);
                 rCPGgetsina(num);
+                return 1;
             }
             return 0;
         }
@@ -779,6 +780,7 @@ public class ScriptConvKaruna : MonoBehaviour
             {
                 int num = int.Parse(words[1]);
                 rCPGgetsina(num);
+                return 1;
             }
             return 0;
         }

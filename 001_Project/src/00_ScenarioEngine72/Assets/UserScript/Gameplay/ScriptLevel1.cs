@@ -185,7 +185,7 @@ public class ScriptLevel1 : MonoBehaviour
 			{
 				if (0 < gTransTimer[i])
 				{
-					ScriptAudioSource.setVolume(transCGLayer[i], 1f - gTransTimer[i] / transTime[i]);
+					ScriptAudioSource.setVolume(transCGLayer[i], gTransTimer[i] / transTime[i]);
 				}
 				else
 				{
@@ -282,7 +282,7 @@ public class ScriptLevel1 : MonoBehaviour
 				//前進
 				if (msgwoff == false)
 				{
-					if (ScriptHisyo.getKeyMenu((int)KEYMENU.NEXT))
+					if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.READING))
 					{
 						if (0 < ScriptMsgWindow.getAddTextLenMesW(1))
 						{
@@ -300,7 +300,7 @@ public class ScriptLevel1 : MonoBehaviour
 
 						//座標を２重登録しないようにしておく
 						gTimer = Time.deltaTime;
-						if (ScriptHisyo.getKeyMenu((int)KEYMENU.LEFT))
+						if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_LEFT))
 						{
 							//早送り
 							gTimer = 0.033f;
@@ -1115,6 +1115,13 @@ public class ScriptLevel1 : MonoBehaviour
 
 			string txtstr = txtdata[scenacnt1++];
 
+			//アンカーの行から続ける
+			string[] txtcolumn = txtstr.Split(KUGIRI[0]);
+			if (txtcolumn[0] == "アンカー" && txtcolumn[1] == anchor)
+			{
+				scenacnt = scenacnt1 - 1;
+				break;
+			}
 		}
 	}//gotoanchor
 
