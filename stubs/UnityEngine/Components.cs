@@ -20,7 +20,6 @@ namespace UnityEngine
 
 	public enum TransparencySortMode
 	{
-		Default,
 		Orthographic
 	}
 
@@ -38,7 +37,7 @@ namespace UnityEngine
 	}
 
 	// the renderer's own material, white and never null
-	public class Renderer : Component
+	public class MeshRenderer : Component
 	{
 		Material own;
 
@@ -47,10 +46,6 @@ namespace UnityEngine
 			get { return own ?? (own = new Material()); }
 			set { own = value; }
 		}
-	}
-
-	public class MeshRenderer : Renderer
-	{
 	}
 
 	public class MeshFilter : Component

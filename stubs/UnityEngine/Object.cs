@@ -132,7 +132,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
-		public GameObject gameObject { get; internal set; }
+		internal GameObject gameObject;
 
 		public Transform transform
 		{

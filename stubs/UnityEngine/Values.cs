@@ -52,7 +52,8 @@ namespace UnityEngine
 	// x, y, z and w are the quaternion's own components, as in Unity
 	public struct Quaternion
 	{
-		public float x, y, z, w;
+		public float x, y, z;
+		internal float w;
 
 		internal Quaternion(float x, float y, float z, float w)
 		{
