@@ -22,8 +22,6 @@ public class KarunaTests : Session
 {
 	const string FIRE = "press Fire1\nframes 40";
 	const string MENU = "press Fire2\nframes 40";
-	static readonly string DOWN = Axis("Vertical", -1);
-	static readonly string UP = Axis("Vertical", 1);
 
 	// the engine scene's components with the Karuna plugin in ScriptHisyo's place; the menu shows first
 	static string Menu()

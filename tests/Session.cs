@@ -96,4 +96,8 @@ public class Session : IDisposable
 	{
 		return "axis " + name + " " + value + "\nframes 1\naxis " + name + " 0\nframes 20";
 	}
+
+	// the cursor down and up in a menu or a choice
+	protected static readonly string DOWN = Axis("Vertical", -1);
+	protected static readonly string UP = Axis("Vertical", 1);
 }

@@ -5,8 +5,6 @@ public class SystemMenuTests : Session
 {
 	const string MENU = "press Fire2\nframes 70";
 	const string FIRE = "press Fire1\nframes 20";
-	static readonly string DOWN = Axis("Vertical", -1);
-	static readonly string UP = Axis("Vertical", 1);
 	static readonly string SAVE1 = MENU + "\n" + DOWN + "\n" + FIRE + "\n" + FIRE;
 
 	static string Load(int slot)
