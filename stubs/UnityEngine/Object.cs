@@ -155,13 +155,17 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> all = new List<MonoBehaviour>();
 		internal bool started;
 
-		// Unity's messages are instance methods of any access
+		// Unity's messages are instance methods of any access; an exception is logged and the frame goes on, as Unity's player does
 		internal void Message(string method)
 		{
 			MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			if (m != null)
+			try
 			{
-				m.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+				m?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
+			}
+			catch (Exception e)
+			{
+				Debug.Log(e);
 			}
 		}
 	}
