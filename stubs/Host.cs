@@ -144,7 +144,7 @@ public static class Host
 			MeshRenderer r = g.Get<MeshRenderer>();
 			if (f != null && f.sharedMesh != null && r != null)
 			{
-				s.Append("quad " + g.name + " pos=" + Vec(g.transform.position) + " scale=" + Vec(g.transform.lossyScale) + " color=" + Col(r.material.color) + "\n");
+				s.Append("quad " + g.name + " pos=" + Vec(g.transform.position) + " scale=" + Vec(g.transform.lossyScale) + " color=" + Col(r.drawn.color) + "\n");
 			}
 		}
 		foreach (GameObject g in shown)
@@ -152,7 +152,7 @@ public static class Host
 			TextMesh t = g.Get<TextMesh>();
 			if (t != null && t.text != string.Empty)
 			{
-				s.Append("text \"" + t.text + "\" pos=" + Vec(g.transform.position) + " color=" + Col(g.Get<MeshRenderer>().material.color) + "\n");
+				s.Append("text \"" + t.text + "\" pos=" + Vec(g.transform.position) + " color=" + Col(g.Get<MeshRenderer>().drawn.color) + "\n");
 			}
 		}
 		foreach (string d in GUI.drawn)

@@ -51,10 +51,89 @@ public class EngineTests : Session
 	{
 		Host.Scene(string.Empty);
 		Run("frames 1");
-		ScriptModelData.showModelData(0, "model/testmodel", 1f, 2f, 3f, 0f, 90f, 0f, 2f, 2f, 2f);
+		ScriptModelData.showModelData(0, "model/testmodel", 1f, 2f, 3f, 45f, 90f, 0f, 2f, 2f, 2f);
 		Assert.Equal(new[] { 1f, 2f, 3f }, new[] { ScriptModelData.getX(0), ScriptModelData.getY(0), ScriptModelData.getZ(0) });
-		Assert.Equal(0.7071f, ScriptModelData.getRotY(0), 3);
+		// the rotation reads back in degrees, as it was set
+		Assert.Equal(45f, ScriptModelData.getRotX(0), 3);
+		Assert.Equal(90f, ScriptModelData.getRotY(0), 3);
 		Assert.Equal(new[] { 2f, 2f }, new[] { ScriptModelData.getScaleX(0), ScriptModelData.getScaleY(0) });
 		Assert.Equal("model/testmodel", ScriptModelData.getName(0));
+	}
+
+	[Fact]
+	public void FindNameGivesMinusOneForANameNoObjectHas() => Start(nameof(FindsNames));
+
+	static void FindsNames()
+	{
+		Host.Scene(new[] { typeof(ScriptObject) });
+		Run("frames 1");
+		int i = ScriptObject.newObj();
+		ScriptObject.setName(i, "someone");
+		Assert.Equal(i, ScriptObject.findName("someone"));
+		Assert.Equal(-1, ScriptObject.findName("nobody"));
+	}
+
+	// what a window shows of moji, laid out as the scenario's message
+	static string Window(int msgwid, string moji)
+	{
+		ScriptHisyo.showMsgW(msgwid, 66, 80, 520, 1120, 170);
+		ScriptHisyo.setTextMsgW(msgwid, moji, 1);
+		ScriptMsgWindow.drawAllMesW(msgwid);
+		return Run("frames 1", "screen");
+	}
+
+	[Fact]
+	public void AnUnclosedTagOrRubiWithoutRtDoesNotStopTheMessage() => Start(nameof(Tags));
+
+	static void Tags()
+	{
+		Play(0);
+		Assert.Contains("閉じない", Texts(Window(0, "閉じない<タグ")));
+		Assert.Contains("漢字", Texts(Window(0, "<rubi>漢字")));
+	}
+
+	[Fact]
+	public void AFullWindowKeepsItsTenLines() => Start(nameof(FullWindow));
+
+	static void FullWindow()
+	{
+		Play(0);
+		// ten lines and their shadows
+		Assert.Equal(20, Lines(Window(19, new string('あ', 400)), "text \"あ").Length);
+		ScriptHisyo.addTextMsgW(19, "もう一行", 1);
+		Assert.DoesNotContain("もう一行", Texts(Run("frames 60", "screen")));
+	}
+
+	[Fact]
+	public void TextsOfOneFontKeepTheirOwnColours() => Start(nameof(Colours));
+
+	static void Colours()
+	{
+		Play(0);
+		ScriptHisyo.showText(590, 100, 100, "赤", 0xFF0000);
+		ScriptHisyo.showText(591, 100, 200, "緑", 0x00FF00);
+		string screen = Run("frames 1", "screen");
+		Assert.Contains("color=(1.00, 0.00, 0.00, 1.00)", Lines(screen, "text \"赤\"")[0]);
+		Assert.Contains("color=(0.00, 1.00, 0.00, 1.00)", Lines(screen, "text \"緑\"")[0]);
+	}
+
+	[Fact]
+	public void CGLayersRunningOutOfObjectsOrSharingAPicture() => Start(nameof(CGObjects));
+
+	static void CGObjects()
+	{
+		Play(0);
+		for (int layer = 500; layer < 530; layer++)
+		{
+			ScriptCGLayer.showRectLayer(layer, 0, 0, 10, 10);
+		}
+		ScriptHisyo.showCGLayer("cg/bg_park", 600, 640, 720);
+		Assert.Equal(-1, ScriptCGLayer.getCGLayerIdx(600));
+		// a picture shown on a second layer is that layer's too
+		ScriptCGLayer.hideCGLayer(500);
+		ScriptHisyo.showCGLayer("testcg", 601, 640, 720);
+		ScriptHisyo.showCGLayer("testcg", 602, 640, 720);
+		Assert.Equal(ScriptCGLayer.getCGLayerIdx(601), ScriptCGLayer.getCGLayerIdx(602));
+		Assert.NotEqual(-1, ScriptCGLayer.getCGLayerIdx(602));
 	}
 }

@@ -53,6 +53,7 @@ public class GamesampleTests : Session
 	static void Directions()
 	{
 		Assert.Single(Lines(Sample("axis Horizontal -1"), "label \"↑:NONE ↓NONE ←BEGAN →NONE\""));
+		Assert.Single(Lines(Run("axis Horizontal 0", "axis Vertical 1", "frames 1", "screen"), "label \"↑:BEGAN ↓NONE ←NONE →NONE\""));
 	}
 
 	[Fact]

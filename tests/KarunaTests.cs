@@ -151,6 +151,7 @@ public class KarunaTests : Session
 	static void SecondFile()
 	{
 		Park();
+		// scene 5 goes on with GOTO:6, the last line of its file
 		string second = Run(FIRE, FIRE, FIRE, "screen");
 		Assert.Equal(new[] { "二つ目のファイルを読み込", "みました。" }, Texts(second));
 		Assert.Single(Lines(second, "quad cgadv/bg2 "));
@@ -200,5 +201,16 @@ public class KarunaTests : Session
 		Park();
 		Run(FIRE, FIRE, FIRE, FIRE);
 		Assert.Contains("今は保存できません", Texts(Run(MENU, "screen")));
+		// the mouse over it does not choose it
+		Assert.DoesNotContain("ゲームをどこに保存しますか？", Texts(Run("mouse 400 515", "frames 20", FIRE, "screen")));
+	}
+
+	[Fact]
+	public void ContinuingFromASlotNeverSavedStartsFromTheBeginning() => Start(nameof(ContinuesUnsaved));
+
+	static void ContinuesUnsaved()
+	{
+		Park();
+		Assert.Equal(new[] { "カルナの世界へようこそ。", "長いメッセージは十二文字", "ずつに分けて、何行かで表", "示されます。" }, Texts(Run(MENU, DOWN, DOWN, FIRE, DOWN, FIRE, "screen")));
 	}
 }

@@ -158,4 +158,17 @@ public class Level1Tests : Session
 		Assert.Single(Lines(screen, "quad cg/chara_body "));
 		Assert.DoesNotContain("二番目のメッセージです。長い文章は、メッセージウィンドウ", Texts(screen));
 	}
+
+	[Fact]
+	public void AFaultyLineIsSkippedAndTheScenarioGoesOn() => Start(nameof(FaultyLine));
+
+	static void FaultyLine()
+	{
+		Play(0);
+		// the tests' scenario/blankline has a blank line between its two messages
+		ScriptLevel1.readScenario("scenario/blankline");
+		ScriptLevel1.runScenario(string.Empty);
+		Assert.Equal(new[] { "一行目です。" }, Texts(Run("frames 100", "screen")));
+		Assert.Equal(new[] { "二行目です。" }, Texts(Run(NEXT, NEXT, "screen")));
+	}
 }

@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Linq;
 using Xunit;
 
 // ScriptSystemMenu over ScriptLevel1: system/systemmenu's menus, saving and loading through ScriptSaveData
@@ -93,6 +95,31 @@ public class SystemMenuTests : Session
 	}
 
 	[Fact]
+	public void LoadingASaveMadeAfterAnAnchorComesBackToIt() => Start(nameof(LoadsAfterAnchor));
+
+	static void LoadsAfterAnchor()
+	{
+		Play(10);
+		Run(SAVE1, "press Fire2", "frames 30", NEXT);
+		Assert.Equal(new[] { "移動の先のアンカーに来ました。" }, Texts(Load(1)));
+		Assert.Equal(new[] { "おしまい。" }, Texts(Run(NEXT, "screen")));
+	}
+
+	[Fact]
+	public void ASmallerSaveLeavesNoEntriesOfTheOneBefore() => Start(nameof(SmallerSave));
+
+	static void SmallerSave()
+	{
+		Play(0);
+		ScriptSaveData.setHashtable(0, new Hashtable { { "a", "1" }, { "b", "2" }, { "c", "3" } });
+		ScriptSaveData.saveAll();
+		ScriptSaveData.setHashtable(0, new Hashtable { { "a", "1" } });
+		ScriptSaveData.saveAll();
+		ScriptSaveData.loadAll();
+		Assert.Equal(new object[] { "a" }, ScriptSaveData.getHashtable(0).Keys.Cast<object>().ToArray());
+	}
+
+	[Fact]
 	public void ASavedGameLoadsAfterQuittingAndStartingAgain()
 	{
 		Start(nameof(SaveAndQuit));
@@ -122,6 +149,8 @@ public class SystemMenuTests : Session
 		Play(3);
 		Run(SAVE1, "press Fire2", "frames 30", MENU, UP, FIRE, "frames 60");
 		Assert.Empty(Lines(Run("screen"), "quad 1280,720 "));
+		// a save into slot 2 keeps slot 1 initialised
+		Run(MENU, DOWN, FIRE, DOWN, FIRE, "press Fire2", "frames 30");
 		string loaded = Load(1);
 		Assert.Equal(new[] { "朝の部屋で目が覚めました。" }, Texts(loaded));
 		Assert.Empty(Lines(loaded, "quad cg/chara_body "));

@@ -98,6 +98,7 @@ public class ScriptMsgWindow : MonoBehaviour
 		if (palid < 0 || ScriptText.getMaxFont() <= palid)
 		{
 			Debug.Log("palid error:" + palid);
+			return;
 		}
 		decoPal[decoid] = palid;
 	}
@@ -137,6 +138,7 @@ public class ScriptMsgWindow : MonoBehaviour
 		if (textId == -1)
 		{
 			Debug.Log("MAXTEXTID are insufficient.");
+			return;
 		}
 		
 		int fontNum = decoPal[decoid];
@@ -227,6 +229,9 @@ public class ScriptMsgWindow : MonoBehaviour
 			if (struntil == -1)
 			{
 				Debug.Log ("閉じタグがありません");
+				// 閉じタグがなければ文字列の最後までをタグとする
+				struntil = gaddText[msgwid].Length;
+				gaddText[msgwid] += ">";
 			}
 			control = gaddText[msgwid].Substring(1, struntil - 1);
 			// 切り出されたタグを除いた残りの文字列を代入
@@ -242,15 +247,20 @@ public class ScriptMsgWindow : MonoBehaviour
 				{
 					Debug.Log ("<rubi>に<rt>タグがありません");
 				}
-
-				Debug.Log (gaddText[msgwid].Substring(0, rt1stpos));
+				else
+				{
+					Debug.Log (gaddText[msgwid].Substring(0, rt1stpos));
+				}
 				
 				int rtuntil = gaddText[msgwid].IndexOf (string.Concat("</rt>"));
 				if (rtuntil == -1)
 				{
 					Debug.Log ("<rubi>に閉じ</rt>タグがありません");
 				}
-				Debug.Log (gaddText[msgwid].Substring(rt1stpos + 4, rtuntil - rt1stpos - 4));
+				else if (rt1stpos != -1)
+				{
+					Debug.Log (gaddText[msgwid].Substring(rt1stpos + 4, rtuntil - rt1stpos - 4));
+				}
 
 				int rubiendpos = gaddText[msgwid].IndexOf (string.Concat("</rubi>"));
 				if(rubiendpos == -1){
@@ -311,7 +321,7 @@ public class ScriptMsgWindow : MonoBehaviour
 		// create nextText.
 		int next_text = shostTextId + 3;
 		int next_text_shadow = next_text + 1;
-		if (gmsgwTextId[next_text] != -1)
+		if (MAXTEXTID * (msgwid + 1) <= next_text || gmsgwTextId[next_text] != -1)
 		{
 			Debug.Log("next_textid error");
 			return;
@@ -325,6 +335,7 @@ public class ScriptMsgWindow : MonoBehaviour
 			ScriptText.parentDefault(next_text_shadow);
 			ScriptText.copyAtoB(next_text, next_text_shadow);
 			ScriptText.setFontShadowNum(next_text_shadow, decoPal[decoId]);
+			ScriptText.setCol(next_text_shadow, 0.0f, 0.0f, 0.0f, 1.0f);
 			ScriptText.parentA_childB(next_text, next_text_shadow);
 			pz = ScriptText.getZ(next_text_shadow) + 2.5f;
 			ScriptText.setXYZ(next_text_shadow, 0.1f, -0.1f, pz);
@@ -374,7 +385,7 @@ public class ScriptMsgWindow : MonoBehaviour
 	void Start()
 	{
 		
-		if (MAXMSGWINDOW * MAXTEXTID < ScriptText.getMaxObj())
+		if (ScriptText.getMaxObj() < MAXMSGWINDOW * MAXTEXTID)
 		{
 			Debug.Log("ScriptText.MAXOBJ are insufficient.");
 		}
@@ -410,6 +421,7 @@ public class ScriptMsgWindow : MonoBehaviour
 		for (int i = 0; i < MAXMSGWINDOW; i++)
 		{
 			gaddText[i] = string.Empty;
+			gaddTextid[i] = -1;
 			gmsgwLayer[i] = -1;
 		}
 		

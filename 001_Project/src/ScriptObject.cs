@@ -262,15 +262,15 @@ public class ScriptObject : MonoBehaviour
 	// 回転を取得
 	public static float dep_getRotX(int idx)
 	{
-		return allobj[idx].transform.localRotation.x;
+		return allobj[idx].transform.localRotation.eulerAngles.x;
 	}
 	public static float dep_getRotY(int idx)
 	{
-		return allobj[idx].transform.localRotation.y;
+		return allobj[idx].transform.localRotation.eulerAngles.y;
 	}
 	public static float dep_getRotZ(int idx)
 	{
-		return allobj[idx].transform.localRotation.z;
+		return allobj[idx].transform.localRotation.eulerAngles.z;
 	}
 	
 	// 大きさを設置
@@ -317,7 +317,7 @@ public class ScriptObject : MonoBehaviour
 		GameObject obj = GameObject.Find(name);
 		for (i = 0; i < MAXOBJECT; i++)
 		{
-			if (obj == allobj[i])
+			if (obj != null && obj == allobj[i])
 			{
 				instanceId = i;
 				break;

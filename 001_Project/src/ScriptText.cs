@@ -273,6 +273,7 @@ public class ScriptText : MonoBehaviour
 		ScriptObject.allobj[gobj[idx_b]].transform.localPosition = ScriptObject.allobj[gobj[idx_a]].transform.localPosition;
 		ScriptObject.allobj[gobj[idx_b]].transform.localScale    = ScriptObject.allobj[gobj[idx_a]].transform.localScale;
 		gtxtmesh[idx_b].text = gtxtmesh[idx_a].text;
+		gmeshrend[idx_b].material.color = gmeshrend[idx_a].material.color;
 	}
 
 	static void dep_setFont(int idx, string filename, int fontsize)
@@ -286,32 +287,32 @@ public class ScriptText : MonoBehaviour
 
 	static void dep_setColor(int idx, float col_r, float col_g, float col_b, float col_a)
 	{
-		gtxtmesh[idx].font.material.color = new Color(col_r, col_g, col_b, col_a);
+		gmeshrend[idx].material.color = new Color(col_r, col_g, col_b, col_a);
 	}
 
 	static void dep_setColor(int idx, Color col)
 	{
-		gtxtmesh[idx].font.material.color = col;
+		gmeshrend[idx].material.color = col;
 	}
 	
 	static float dep_getColorR(int idx)
 	{
-		return gtxtmesh[idx].font.material.color.r;
+		return gmeshrend[idx].material.color.r;
 	}
 	
 	static float dep_getColorG(int idx)
 	{
-		return gtxtmesh[idx].font.material.color.g;
+		return gmeshrend[idx].material.color.g;
 	}
 	
 	static float dep_getColorB(int idx)
 	{
-		return gtxtmesh[idx].font.material.color.b;
+		return gmeshrend[idx].material.color.b;
 	}
 	
 	static float dep_getColorA(int idx)
 	{
-		return gtxtmesh[idx].font.material.color.a;
+		return gmeshrend[idx].material.color.a;
 	}
 
 	static void dep_setFontSize(int idx, int fontsize)

@@ -36,15 +36,22 @@ namespace UnityEngine
 		Point
 	}
 
-	// the renderer's own material, white and never null
+	// the renderer's own material, white and never null: one given to it (a font's, say) is copied at first use, as Unity does
 	public class MeshRenderer : Component
 	{
 		Material own;
+		Material given;
 
 		public Material material
 		{
-			get { return own ?? (own = new Material()); }
-			set { own = value; }
+			get { return own ?? (own = new Material(given)); }
+			set { given = value; own = null; }
+		}
+
+		// the material it draws with
+		internal Material drawn
+		{
+			get { return own ?? given ?? material; }
 		}
 	}
 
@@ -70,6 +77,17 @@ namespace UnityEngine
 		public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 		public Texture mainTexture { get; set; }
 		public Shader shader { get; set; }
+
+		// a copy of source, or a white material
+		internal Material(Material source = null)
+		{
+			if (source != null)
+			{
+				color = source.color;
+				mainTexture = source.mainTexture;
+				shader = source.shader;
+			}
+		}
 	}
 
 	public class Shader : Object

@@ -127,7 +127,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Delete(string key)
+		public static void DeleteKey(string key)
 		{
 			prefs.ints.Remove(key);
 			prefs.floats.Remove(key);
@@ -136,19 +136,19 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value)
 		{
-			Delete(key);
+			DeleteKey(key);
 			prefs.ints[key] = value;
 		}
 
 		public static void SetFloat(string key, float value)
 		{
-			Delete(key);
+			DeleteKey(key);
 			prefs.floats[key] = value;
 		}
 
 		public static void SetString(string key, string value)
 		{
-			Delete(key);
+			DeleteKey(key);
 			prefs.strings[key] = value;
 		}
 

@@ -69,6 +69,24 @@ namespace UnityEngine
 			return Multiply(Multiply(Axis(0f, 1f, 0f, y), Axis(1f, 0f, 0f, x)), Axis(0f, 0f, 1f, z));
 		}
 
+		// the degrees that Euler turns by, each from 0 to 360, as Unity gives them
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double ex = Math.Asin(Math.Clamp(2.0 * (w * x - y * z), -1.0, 1.0));
+				double ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
+				double ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+			}
+		}
+
+		static float Degrees(double radians)
+		{
+			float d = (float)(radians * 180.0 / Math.PI);
+			return d < 0f ? d + 360f : d;
+		}
+
 		static Quaternion Axis(float ax, float ay, float az, float degrees)
 		{
 			double half = degrees * Math.PI / 360.0;

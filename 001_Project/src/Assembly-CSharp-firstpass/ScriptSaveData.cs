@@ -155,6 +155,8 @@ public class ScriptSaveData : MonoBehaviour {
 				PlayerPrefs.SetString("hv" + i + "-" + j, Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(val)));
 				j ++;
 			}
+			//前のセーブの残りを読み込まないようにする
+			PlayerPrefs.DeleteKey("hk" + i + "-" + j);
 		}
 	}
 
@@ -208,5 +210,7 @@ public class ScriptSaveData : MonoBehaviour {
 	//プリファレンスを消去
 	public static void deleteAll () {
 	    PlayerPrefs.DeleteAll();
+	    //消去したデータを配列からも消す
+	    loadAll();
 	}
 }

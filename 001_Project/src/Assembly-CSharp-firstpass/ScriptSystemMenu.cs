@@ -81,6 +81,9 @@ public class ScriptSystemMenu: MonoBehaviour {
                     }
                     while (!btnOn[btncur -2]) {
                         btncur --;
+                        if (btncur < 2) {
+                            btncur = 9;
+                        }
                     }
 				    showCur(btncur);
                     gTimer = 0.2f;
@@ -318,7 +321,7 @@ public class ScriptSystemMenu: MonoBehaviour {
                     if (sstr != null) {
                         showBot((int)MENU.BOTTOM1 + i, sstr);
                     }
-                    if (btncur == -1) {
+                    if (btncur == -1 && sstr != null) {
                         btncur = (int)MENU.BOTTOM1 + i;
                     }
                 }
@@ -425,7 +428,7 @@ public class ScriptSystemMenu: MonoBehaviour {
             if (strArray[0] == "marker") {
                 marker = strArray[1];
             }
-            else if (marker == "bottom") {
+            else if (marker == "bottom" && 2 < strArray.Length) {
                 sinabot.Add(strArray[1], strArray[2]);
             }
             else if (marker == "menu") {

@@ -93,10 +93,14 @@ public class ScriptCGLayer : MonoBehaviour {
 		int i = findName(filename);
 		if(i < 0){
 			i = setCG(filename, true);
+			if(i < 0){
+				return;
+			}
 			gLayer[layer] = i;
 			showCG(i);
 		}
 		else{
+			gLayer[layer] = i;
 			showCG(i);
 		}
 
@@ -140,6 +144,7 @@ public class ScriptCGLayer : MonoBehaviour {
 		int i = dep_getIdx();
 		if(i<0){
 			Debug.Log("CGレイヤー不足です");
+			return;
 		}
 		else{
 			gLayer[layer] = i;

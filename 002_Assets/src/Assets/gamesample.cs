@@ -226,7 +226,7 @@ public class gamesample : MonoBehaviour
     static void MakePlane(int planeid, int texid, float uvtop, float uvleft, float uvwidth, float uvheight, int planewidth, int planeheight)
     {
         gameTextureId[planeid] = texid;
-        gameSourceRect[planeid] = new Rect(uvtop, uvleft, uvwidth, uvheight);
+        gameSourceRect[planeid] = new Rect(uvleft, uvtop, uvwidth, uvheight);
         gameScreenRect[planeid] = new Rect(0, 0, planewidth, planeheight);
     }
     // 平面描画
@@ -295,8 +295,8 @@ public class gamesample : MonoBehaviour
                     devdata.x = m.x;
                     devdata.y = m.y;
                     // 正規化　スクリーン座標系に変換
-                    devdata.x = (int)((devdata.x - gameLeft) * 1280 / Screen.width);
-                    devdata.y = (int)(720 - (devdata.y - gameTop) * 720 / Screen.height);
+                    devdata.x = (int)((devdata.x - gameLeft) * 1280 / gameWidth);
+                    devdata.y = (int)(720 - (devdata.y - gameTop) * 720 / gameHeight);
                     if (devdata.x < 0) devdata.x = 0;
                     if (1279 < devdata.x) devdata.x = 1279;
                     if (devdata.y < 0) devdata.y = 0;
@@ -345,8 +345,8 @@ public class gamesample : MonoBehaviour
                 devdata.x = position.x;
                 devdata.y = Input.GetTouch(v).position.y;
                 // 正規化　スクリーン座標系に変換
-                devdata.x = (int)((devdata.x - gameLeft) * 1280 / Screen.width);
-                devdata.y = (int)(720 - (devdata.y - gameTop) * 720 / Screen.height);
+                devdata.x = (int)((devdata.x - gameLeft) * 1280 / gameWidth);
+                devdata.y = (int)(720 - (devdata.y - gameTop) * 720 / gameHeight);
             }
             else 
             {
@@ -369,7 +369,7 @@ public class gamesample : MonoBehaviour
             }
             else if (v == (int)INDEV_PAD.Up)
             {
-                if (Input.GetAxisRaw("Vertical") < 0)
+                if (Input.GetAxisRaw("Vertical") > 0)
                 {
                     devdata.status = INDEV_STATUS.BEGAN;
                 }
@@ -391,7 +391,7 @@ public class gamesample : MonoBehaviour
             }
             else if (v == (int)INDEV_PAD.Down)
             {
-                if (Input.GetAxisRaw("Vertical") > 0)
+                if (Input.GetAxisRaw("Vertical") < 0)
                 {
                     devdata.status = INDEV_STATUS.BEGAN;
                 }

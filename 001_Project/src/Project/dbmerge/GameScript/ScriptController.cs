@@ -85,11 +85,13 @@ public class ScriptController : MonoBehaviour
 		if (0 < tAxisVertical || Input.GetKey("[8]"))
 		{
 			menu_up = true;
+			menu_down = false;
 		}	
 		// 下入力
     else if (tAxisVertical < 0 || Input.GetKey("[2]"))
 		{
 			menu_down = true;
+			menu_up = false;
 		}
 		// 無効な入力値
 		else
@@ -102,11 +104,13 @@ public class ScriptController : MonoBehaviour
     if (tAxisHorizontal < 0 || Input.GetKey("[4]"))
 		{
 			menu_left = true;
+			menu_right = false;
 		}	
 		// 右入力
     else if (0 < tAxisHorizontal || Input.GetKey("[6]"))
 		{
 			menu_right = true;
+			menu_left = false;
 		}
 		// 無効な入力値
 		else

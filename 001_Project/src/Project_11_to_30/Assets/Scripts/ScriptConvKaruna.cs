@@ -372,7 +372,7 @@ public class ScriptConvKaruna : MonoBehaviour
 			scenacnt =	0;
 		}
 
-        if (scenacnt == pSinaFile.Length)
+        if (scenacnt == pSinaFile.Length && num == 0)
         {
             // 読み込み成功中に終了した
             return;
@@ -1342,7 +1342,8 @@ public class ScriptConvKaruna : MonoBehaviour
                                     && (touchtmp < ((90 + 80 * j) + 70))
                                     && (-1 < scenacnt))
                         {
-                            if ((0 <= j) && (j <= 3))
+                            if ((0 <= j) && (j <= 3)
+                                        && ((gSaveFlag == 0) || (j != 1)))
                             {
                                 menucur = j;
                                 menumode = 5;
@@ -1737,6 +1738,11 @@ public class ScriptConvKaruna : MonoBehaviour
         l2ElementNum = 20 + (num -1) * 10;
         SceneNum = ScriptSaveData.getInt(l1ElementNum); l1ElementNum++;
         l1Moji = ScriptSaveData.getString(l2ElementNum); l2ElementNum++;
+        if (l1Moji == string.Empty)
+        {
+            // 保存されていなければ最初から始める
+            return;
+        }
         for (i = 0; i < cFlag1CharMax; i++)
         {
             gFlag1[i] = int.Parse( l1Moji.Substring(i,1));

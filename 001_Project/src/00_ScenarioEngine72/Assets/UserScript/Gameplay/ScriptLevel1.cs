@@ -147,7 +147,7 @@ public class ScriptLevel1 : MonoBehaviour
 					gBlinkInterval[chi] -= Time.deltaTime;
 					if (gBlinkInterval[chi] < minti)
 					{
-						minti = (int)gBlinkInterval[chi];
+						minti = gBlinkInterval[chi];
 						minchi = chi;
 					}
 				}
@@ -162,6 +162,7 @@ public class ScriptLevel1 : MonoBehaviour
 		}
 
 		//トランジション
+		bool waiting = false;
 		for (int i = 0; i < TRANSMAX; i++)
 		{
 			if (transMode[i] == (int)TRANSMODE.NONE)
@@ -221,8 +222,8 @@ public class ScriptLevel1 : MonoBehaviour
 			{
 				if (0 < gTransTimer[i])
 				{
-					//	ウェイト中はここで処理を止める
-					return;
+					//	ウェイト中はトランジションの後で処理を止める
+					waiting = true;
 				}
 				else
 				{
@@ -231,6 +232,10 @@ public class ScriptLevel1 : MonoBehaviour
 				}
 			}
 		} 
+		if (waiting)
+		{
+			return;
+		}
 
 		//インジケーター
 		if (msgwoff)
@@ -601,11 +606,15 @@ public class ScriptLevel1 : MonoBehaviour
 		//シナリオの読み込み
 		readScenario((string)savedataclone["sinafile"]);
 
-		//アンカーまでシナリオを飛ばす
+		//アンカーまでシナリオを飛ばす（アンカーの前のセーブはシナリオの始めから数える）
+		if ((string)savedataclone["anchor"] == string.Empty)
+		{
+			scenacnt += int.Parse((string)savedataclone["sinaline"]);
+		}
 		int scenacnt1 = txtdata.Length - 1;
 		string[] txtcolumn1;
 		string txtstr;
-		while (scenacnt < scenacnt1)
+		while (scenacnt < scenacnt1 && (string)savedataclone["anchor"] != string.Empty)
 		{
 
 			txtstr = txtdata[scenacnt++];
@@ -1052,56 +1061,63 @@ public class ScriptLevel1 : MonoBehaviour
 		//テキストデータの最後まで続ける
 		//--------------------------------
 
-		while (scenacnt < scenacnt1)
+		try
 		{
-			//--------------------------------
-			//テキストデータの読み出し
-			//--------------------------------
-			txtstr = txtdata[scenacnt++];
+			while (scenacnt < scenacnt1)
+			{
+				//--------------------------------
+				//テキストデータの読み出し
+				//--------------------------------
+				txtstr = txtdata[scenacnt++];
 			
-			//セーブデータのシナリオの行数を足す処理
-			work1 = (string)savedata["sinaline"];
-			savedata["sinaline"] = string.Empty + (int.Parse(work1) + 1);
+				//セーブデータのシナリオの行数を足す処理
+				work1 = (string)savedata["sinaline"];
+				savedata["sinaline"] = string.Empty + (int.Parse(work1) + 1);
 		
-			//コメント文は回避
-			if (txtstr.IndexOf("//") == 0)
-			{
-				continue;
-			}
+				//コメント文は回避
+				if (txtstr.IndexOf("//") == 0)
+				{
+					continue;
+				}
 			
-			//セルに分割
-			txtcolumn = txtstr.Split(KUGIRI[0]);
+				//セルに分割
+				txtcolumn = txtstr.Split(KUGIRI[0]);
 			
-			if (txtcolumn[0] == "アンカー")
-			{
-				savedata["anchor"] = txtcolumn[1];
-				savedata["sinaline"] = "0";
-			}
-			else if (txtcolumn[0] == "キー入力待ち")
-			{
-				break;
-			}
-			else if (txtcolumn[0] == "ウェイト")
-			{
-				setTrans((int)TRANSMODE.WAIT, float.Parse(txtcolumn[1]));
-				break;
-			}
-			else if (txtcolumn[0] == "移動")
-			{
-				gotoanchor(txtcolumn[1]);
-			}
-			else
-			{
-				//--------------------------------
-				//表示登録
-				//--------------------------------
-				if (viewScenario(txtcolumn))
+				if (txtcolumn[0] == "アンカー")
+				{
+					savedata["anchor"] = txtcolumn[1];
+					savedata["sinaline"] = "0";
+				}
+				else if (txtcolumn[0] == "キー入力待ち")
 				{
 					break;
 				}
+				else if (txtcolumn[0] == "ウェイト")
+				{
+					setTrans((int)TRANSMODE.WAIT, float.Parse(txtcolumn[1]));
+					break;
+				}
+				else if (txtcolumn[0] == "移動")
+				{
+					gotoanchor(txtcolumn[1]);
+				}
+				else
+				{
+					//--------------------------------
+					//表示登録
+					//--------------------------------
+					if (viewScenario(txtcolumn))
+					{
+						break;
+					}
+				}
 			}
 		}
-		grunScenario = false;
+		finally
+		{
+			//行の処理で例外が起きても次から実行できるようにする
+			grunScenario = false;
+		}
 
 	}//runScenario
 
