@@ -199,9 +199,9 @@ public class ScriptHisyo : MonoBehaviour {
     // 視野角の調整とアスペクト比7：3維持　注意:７がiPhoneの7ではありませんから
     // 1472*560
     // 0.618056 = excel計算
-    float tateboy = (1.7777778f - (width / height)) / 1.774925f / 2f;
-    float tategr = 1f - (1.7777778f - (width / height)) / 1.774925f;
-    camera.rect = new Rect(camera.rect.x,tateboy,camera.rect.width,tategr);
+    float tate_y = (1.7777778f - (width / height)) / 1.774925f / 2f;
+    float tate_h = 1f - (1.7777778f - (width / height)) / 1.774925f;
+    camera.rect = new Rect(camera.rect.x,tate_y,camera.rect.width,tate_h);
 
     ScriptLight.setLightType(0,ScriptLight.LIGHTTYPE.HEIKOU);
     ScriptLight.setintensity(0,0.5f);
@@ -231,8 +231,8 @@ public class ScriptHisyo : MonoBehaviour {
   // スクリプト用 ＡＰＩ
   // 作為的なレイヤー前後感を持たせる
   /////////////////////////////////////////
-  public static void setCameraLayer(float kankaku,float bairiru){
-    ScriptCGLayer.setCameraLayer(kankaku,bairiru);
+  public static void setCameraLayer(float kankaku,float bairitu){
+    ScriptCGLayer.setCameraLayer(kankaku,bairitu);
   }
   #endregion
 

@@ -735,7 +735,7 @@ public class ScriptLevel1 : MonoBehaviour
 		sinadef = new Hashtable();
 
 		//エラーチェック
-		string work = string.Empty;
+		string marker = string.Empty;
 
 		int work2 = 0;
 		float work3;
@@ -743,7 +743,7 @@ public class ScriptLevel1 : MonoBehaviour
 		string work4;
 		string[] work5;
 
-		int work6 = 0;
+		int dircnt = 0;
 
 		sinasta = 0;
 
@@ -765,13 +765,13 @@ public class ScriptLevel1 : MonoBehaviour
 			if (txtcolumn[0] == "marker")
 			{
 				//ユーザー拡張
-				work = txtcolumn[1];
-				if (work == "scenario") //シナリオ開始を登録したら読み込み開始
+				marker = txtcolumn[1];
+				if (marker == "scenario") //シナリオ開始を登録したら読み込み開始
 				{
 					break;
 				}
 			}
-			else if (work == "layer")
+			else if (marker == "layer")
 			{
 
 				//ユーザー拡張
@@ -784,15 +784,15 @@ public class ScriptLevel1 : MonoBehaviour
 				sinalayer.Add(txtcolumn[1], txtcolumn[2]);
 
 			}
-			else if (work == "directory")
+			else if (marker == "directory")
 			{
 
 				//ユーザー拡張
-				sinadir.Add(txtcolumn[1], txtcolumn[2] + "/" + KUGIRI + txtcolumn[3] + "/" + KUGIRI + work6);
-				work6++;
+				sinadir.Add(txtcolumn[1], txtcolumn[2] + "/" + KUGIRI + txtcolumn[3] + "/" + KUGIRI + dircnt);
+				dircnt++;
 
 			}
-			else if (work == "cg")
+			else if (marker == "cg")
 			{
 				
 				//ユーザー拡張
@@ -814,13 +814,13 @@ public class ScriptLevel1 : MonoBehaviour
 					txtcolumn[5] = "0";
 				}
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 
 				sinadef.Add(txtcolumn[1] + KUGIRI + txtcolumn[2], txtstr);
 
 			}
-			else if (work == "cgchara")
+			else if (marker == "cgchara")
 			{
 				
 				//ユーザー拡張
@@ -876,13 +876,13 @@ public class ScriptLevel1 : MonoBehaviour
 					Debug.Log("キャラ画像設定 " + txtcolumn[1] + " " + txtcolumn[2] + " のレイヤー設定がされていません");
 				}
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 
 				sinadef.Add(txtcolumn[1] + KUGIRI + txtcolumn[2], txtstr);
 
 			}
-			else if (work == "msgwindow")
+			else if (marker == "msgwindow")
 			{
 
 				//ユーザー拡張
@@ -913,13 +913,13 @@ public class ScriptLevel1 : MonoBehaviour
 				}
 
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 
 				sinadef.Add(txtcolumn[1] + KUGIRI + txtcolumn[2], txtstr);
 
 			}
-			else if (work == "msgtext")
+			else if (marker == "msgtext")
 			{
 				
 				//ユーザー拡張
@@ -968,24 +968,24 @@ public class ScriptLevel1 : MonoBehaviour
 					txtcolumn[7] = "0";
 				}
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 				
 				sinadef.Add(txtcolumn[1] + KUGIRI + txtcolumn[2], txtstr);
 
 			}
-			else if (work == "decolation")
+			else if (marker == "decolation")
 			{
 				
 				//ユーザー拡張
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 
 				sinadef.Add("decolation" + KUGIRI + txtcolumn[1], txtstr);
 
 			}
-			else if (work == "sound")
+			else if (marker == "sound")
 			{
 				//ユーザー拡張
 				if (int.TryParse(txtcolumn[4], out work2) == false)
@@ -1024,7 +1024,7 @@ public class ScriptLevel1 : MonoBehaviour
 					txtcolumn[7] = "0";
 				}
 
-				txtcolumn[0] = work;
+				txtcolumn[0] = marker;
 				txtstr = string.Join(KUGIRI, txtcolumn);
 
 				sinadef.Add(txtcolumn[1] + KUGIRI + txtcolumn[2], txtstr);

@@ -118,7 +118,6 @@ public class ScriptMsgWindow : MonoBehaviour
 	{
 		int i;
 		int textId = -1;
-		int textIdTmp = 0;
 		int textIdShadow = 0;
 
 		int next_textId_w = gaddTextid[msgwid];
@@ -129,8 +128,7 @@ public class ScriptMsgWindow : MonoBehaviour
 			if (gmsgwTextId[MAXTEXTID * msgwid + i * 3] == -1)
 			{
 				textId = MAXTEXTID * msgwid + i * 3;
-				textIdTmp = textId + 1;
-				textIdShadow = textId + 2;
+				textIdShadow = textId + 1;
 				gmsgwTextId[MAXTEXTID * msgwid + i * 3] = textId;
 				break;
 			}
@@ -182,13 +180,13 @@ public class ScriptMsgWindow : MonoBehaviour
 		
 		if (decoShadow[decoid] == true)
 		{
-			ScriptText.parentDefault(textIdTmp);
-			ScriptText.copyAtoB(textId, textIdTmp);
-			ScriptText.setFontShadowNum(textIdTmp, fontNum);
-			ScriptText.setCol(textIdTmp, 0.0f, 0.0f, 0.0f, 1.0f);
-			ScriptText.parentA_childB(textId, textIdTmp);
-			pz = ScriptText.getZ(textIdTmp) + 2.5f;
-			ScriptText.setXYZ(textIdTmp, 0.1f, -0.1f, pz);
+			ScriptText.parentDefault(textIdShadow);
+			ScriptText.copyAtoB(textId, textIdShadow);
+			ScriptText.setFontShadowNum(textIdShadow, fontNum);
+			ScriptText.setCol(textIdShadow, 0.0f, 0.0f, 0.0f, 1.0f);
+			ScriptText.parentA_childB(textId, textIdShadow);
+			pz = ScriptText.getZ(textIdShadow) + 2.5f;
+			ScriptText.setXYZ(textIdShadow, 0.1f, -0.1f, pz);
 		}
 		
 		gaddText[msgwid] = moji;
@@ -278,23 +276,23 @@ public class ScriptMsgWindow : MonoBehaviour
 		}
 		
 		// calculate last add text width.
-		int shostTextId;
 		int textId;
+		int textIdShadow;
 	
-		shostTextId = gaddTextid[msgwid];
-		textId = shostTextId + 1;
+		textId = gaddTextid[msgwid];
+		textIdShadow = textId + 1;
 		int decoId = gaddDecoid[msgwid];
-		string oldmoji = ScriptText.getStr(shostTextId);
-		ScriptText.addStr(shostTextId, addone);
+		string oldmoji = ScriptText.getStr(textId);
+		ScriptText.addStr(textId, addone);
 		if (decoShadow[decoId] == true)
 		{
-			ScriptText.addStr(textId, addone);
+			ScriptText.addStr(textIdShadow, addone);
 		}
 
 		if (control != "br")
 		{
-			float px = ScriptText.getX(shostTextId);
-			float sw = ScriptText.getW(shostTextId);
+			float px = ScriptText.getX(textId);
+			float sw = ScriptText.getW(textId);
 
 			
 			int layer = gmsgwLayer[msgwid];
@@ -309,24 +307,24 @@ public class ScriptMsgWindow : MonoBehaviour
 			else
 			{
 				// return str.
-				ScriptText.setStr(shostTextId, oldmoji);
+				ScriptText.setStr(textId, oldmoji);
 				if (decoShadow[decoId] == true)
 				{
-					ScriptText.setStr(textId, oldmoji);
+					ScriptText.setStr(textIdShadow, oldmoji);
 				}
 			}
 		}
 		
 		
 		// create nextText.
-		int next_text = shostTextId + 3;
+		int next_text = textId + 3;
 		int next_text_shadow = next_text + 1;
 		if (MAXTEXTID * (msgwid + 1) <= next_text || gmsgwTextId[next_text] != -1)
 		{
 			Debug.Log("next_textid error");
 			return;
 		}
-		ScriptText.copyAtoB(shostTextId, next_text);
+		ScriptText.copyAtoB(textId, next_text);
 		gmsgwTextId[next_text] = next_text;
 
 		float pz;
@@ -344,8 +342,8 @@ public class ScriptMsgWindow : MonoBehaviour
 
 		int layer1 = gmsgwLayer[msgwid];
 		float px1 = ScriptCGLayer.getCamLayerX(layer1, gmsgwX[msgwid]);
-		float texth = ScriptText.getH(shostTextId) * 1.5f;
-		float oldpy = ScriptText.getY(shostTextId);
+		float texth = ScriptText.getH(textId) * 1.5f;
+		float oldpy = ScriptText.getY(textId);
 		float py = oldpy - texth;
 		ScriptText.setXY(next_text, px1, py);
 		ScriptText.setStr(next_text, string.Empty);

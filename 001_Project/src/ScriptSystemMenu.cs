@@ -7,7 +7,7 @@ public class ScriptSystemMenu: MonoBehaviour {
     private const string KUGIRI = "\t";
     private const string STARTMENU = "top";
 
-    private const int MAXBOTTON = 8;
+    private const int MAXBUTTON = 8;
 
     private const int STARTLAYER = 100;
     private const int STARTMSGW = 10;
@@ -44,11 +44,11 @@ public class ScriptSystemMenu: MonoBehaviour {
     static int[] btny2;
 
     public static void Start() {
-        btnOn = new bool[MAXBOTTON];
-        btnx1 = new int[MAXBOTTON];
-        btny1 = new int[MAXBOTTON];
-        btnx2 = new int[MAXBOTTON];
-        btny2 = new int[MAXBOTTON];
+        btnOn = new bool[MAXBUTTON];
+        btnx1 = new int[MAXBUTTON];
+        btny1 = new int[MAXBUTTON];
+        btnx2 = new int[MAXBUTTON];
+        btny2 = new int[MAXBUTTON];
         //シナリオを読み込む
         readScenario(DEFAULT_SCENARIO);
     }
@@ -101,7 +101,7 @@ public class ScriptSystemMenu: MonoBehaviour {
                     int px, py;
                     px = (int)ScriptController.getPixCurX(1280);
                     py = 720 - (int)ScriptController.getPixCurY(720);
-				    for (int i = 0; i < MAXBOTTON; i ++) {
+				    for (int i = 0; i < MAXBUTTON; i ++) {
 				        if (btnOn[i] && btnx1[i] < px && px < btnx2[i] && btny1[i] < py && py < btny2[i] && btncur != 2 +i) {
                             btncur = 2 +i;
 				            showCur(btncur);
@@ -287,17 +287,17 @@ public class ScriptSystemMenu: MonoBehaviour {
             yy += dyy * 7;
         }
 
-        ScriptMsgWindow.setRectMesW(STARTMSGW + MAXBOTTON, xx, yy, 500, 32);
-        ScriptMsgWindow.setCGLayerMesW(STARTMSGW + MAXBOTTON, layer);
+        ScriptMsgWindow.setRectMesW(STARTMSGW + MAXBUTTON, xx, yy, 500, 32);
+        ScriptMsgWindow.setCGLayerMesW(STARTMSGW + MAXBUTTON, layer);
         ScriptMsgWindow.setColPal(MENUCOLPAL, 0.8f, 0.8f, 0.8f, 1.0f);
         ScriptMsgWindow.setDecoPal(MENUDECO, MENUCOLPAL);
         ScriptMsgWindow.setDecoSize(MENUDECO, 20, 20);
         ScriptMsgWindow.setDecoShadow(MENUDECO, true);
-        ScriptMsgWindow.clearMesW(STARTMSGW + MAXBOTTON);
-        ScriptMsgWindow.addMesW(STARTMSGW + MAXBOTTON, CURMOJI, MENUDECO, String.Empty);
+        ScriptMsgWindow.clearMesW(STARTMSGW + MAXBUTTON);
+        ScriptMsgWindow.addMesW(STARTMSGW + MAXBUTTON, CURMOJI, MENUDECO, String.Empty);
     }
     private static void hideCur() {
-        ScriptMsgWindow.clearMesW(STARTMSGW + MAXBOTTON);
+        ScriptMsgWindow.clearMesW(STARTMSGW + MAXBUTTON);
         btncur = -1;
     }
 
@@ -305,7 +305,7 @@ public class ScriptSystemMenu: MonoBehaviour {
 	//メニューのモード切り替え
     private static void setMenuMode(string mode) {
         //リセット
-        for (int i = 0; i < MAXBOTTON; i ++) {
+        for (int i = 0; i < MAXBUTTON; i ++) {
             hideBot((int)MENU.BOTTOM1 + i);
             btncur = -1;
         }
@@ -315,7 +315,7 @@ public class ScriptSystemMenu: MonoBehaviour {
             string smenu = (string)sinamenu[mode];
             string[] strArray;
             strArray = smenu.Split(KUGIRI[0]);
-            for (int i = 0; i < MAXBOTTON; i ++) {
+            for (int i = 0; i < MAXBUTTON; i ++) {
                 if (1 < strArray[i].Length) {
                     String sstr = (String)sinabot[strArray[i]];
                     if (sstr != null) {
@@ -432,8 +432,8 @@ public class ScriptSystemMenu: MonoBehaviour {
                 sinabot.Add(strArray[1], strArray[2]);
             }
             else if (marker == "menu") {
-                string[] sArray = new string[MAXBOTTON];
-                for (int i = 0; i < MAXBOTTON; i ++) {
+                string[] sArray = new string[MAXBUTTON];
+                for (int i = 0; i < MAXBUTTON; i ++) {
                     sArray[i] = strArray[2 + i];
                 }
                 lstr = String.Join(KUGIRI, sArray);

@@ -40,16 +40,16 @@ public class ScriptCGLayer : MonoBehaviour {
 	private static float layer_kankaku = 7f;
 	private static float layer_bairitu = 1f;
 
-	public static void setCameraLayer(float kankaku, float bairiru){
+	public static void setCameraLayer(float kankaku, float bairitu){
 		layer_kankaku = kankaku;
-		layer_bairitu= bairiru;
+		layer_bairitu= bairitu;
 	}
 
 	public static float getCameraKankaku(){
 		return layer_kankaku;
 	}
 	
-	public static float getCameraBaititu(){
+	public static float getCameraBairitu(){
 		return layer_bairitu;
 	}
 	
