@@ -288,8 +288,8 @@ public class ScriptConvKaruna : MonoBehaviour
             gTimer = (gTimer - Time.deltaTime);
             if ((gTimer < 0)) {
                 if ((SelectMode == cSelectNormal)) {
-                    int x = ScriptHisyo.getCursor(9);
-                    int y = ScriptHisyo.getCursor(10);
+                    int x = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_X);
+                    int y = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_Y);
                     if (((gOldCurX != x) 
                                 || (gOldCurY != y))) {
                         gOldCurX = x;
@@ -314,27 +314,27 @@ public class ScriptConvKaruna : MonoBehaviour
                             rSPGkeyin(cSPGkeyCur6);
                         }
                     }
-                    if (ScriptHisyo.getKeyMenu(3)) {
+                    if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_UP)) {
                         rSPGkeyin(cSPGkeyUp);
                         gTimer = 0.2f;
                     } else {
-                        if (ScriptHisyo.getKeyMenu(4)) {
+                        if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_DOWN)) {
                             rSPGkeyin(cSPGkeyDown);
                             gTimer = 0.2f;
                         } else {
-                            if (ScriptHisyo.getKeyMenu(7)) {
+                            if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_ENTER)) {
                                 rSPGkeyin(cSPGkeyRet);
                                 gTimer = 0.5f;
                             }
                         }
                     }
                 } else {
-                    if (ScriptHisyo.getKeyMenu(1)) {
+                    if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.READING)) {
                         rSPGkeyin(cSPGkeyRet);
                         gTimer = 0.2f;
                     }
                 }
-                if (ScriptHisyo.getKeyMenu(8)) {
+                if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_SWITCH)) {
                     menumode = 1;
                 }
             }
@@ -1327,8 +1327,8 @@ public class ScriptConvKaruna : MonoBehaviour
             if ((gTimer < 0))
             {
                 int tempCurX, tempCurY;
-                tempCurX = ScriptHisyo.getCursor(9);
-                tempCurY = ScriptHisyo.getCursor(10);
+                tempCurX = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_X);
+                tempCurY = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_Y);
 
                 if ((gOldCurX != tempCurX)
                             || (gOldCurY != tempCurY))
@@ -1354,7 +1354,7 @@ public class ScriptConvKaruna : MonoBehaviour
 
                 }
 
-                if (ScriptHisyo.getKeyMenu(3))
+                if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_UP))
                 {
                     if (-1 < scenacnt)
                     {
@@ -1372,7 +1372,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(4))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_DOWN))
                 {
                     if (-1 < scenacnt)
                     {
@@ -1389,7 +1389,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(7))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_ENTER))
                 {
                     if (menucur == 0)
                     {
@@ -1513,8 +1513,8 @@ public class ScriptConvKaruna : MonoBehaviour
             if ((gTimer < 0))
             {
                 int tempCurX, tempCurY;
-                tempCurX = ScriptHisyo.getCursor(9);
-                tempCurY = ScriptHisyo.getCursor(10);
+                tempCurX = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_X);
+                tempCurY = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_Y);
 
                 if ((gOldCurX != tempCurX)
                             || (gOldCurY != tempCurY))
@@ -1535,7 +1535,7 @@ public class ScriptConvKaruna : MonoBehaviour
 
                 }
 
-                if (ScriptHisyo.getKeyMenu(3))
+                if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_UP))
                 {
 
                     if (0 < menucur)
@@ -1545,7 +1545,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(4))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_DOWN))
                 {
                     if (menucur < 6)
                     {
@@ -1554,7 +1554,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(7))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_ENTER))
                 {
                     if (menucur == 0)
                     {
@@ -1576,8 +1576,8 @@ public class ScriptConvKaruna : MonoBehaviour
             if ((gTimer < 0))
             {
                 int tempCurX, tempCurY;
-                tempCurX = ScriptHisyo.getCursor(9);
-                tempCurY = ScriptHisyo.getCursor(10);
+                tempCurX = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_X);
+                tempCurY = ScriptHisyo.getCursor((int)ScriptHisyo.KEY_MENU.CURSOR_Y);
 
                 if ((gOldCurX != tempCurX)
                             || (gOldCurY != tempCurY))
@@ -1598,7 +1598,7 @@ public class ScriptConvKaruna : MonoBehaviour
 
                 }
 
-                if (ScriptHisyo.getKeyMenu(3))
+                if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_UP))
                 {
 
                     if (0 < menucur)
@@ -1608,7 +1608,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(4))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_DOWN))
                 {
                     if (menucur < 6)
                     {
@@ -1617,7 +1617,7 @@ public class ScriptConvKaruna : MonoBehaviour
                     }
                     gTimer = 0.2f;
                 }
-                else if (ScriptHisyo.getKeyMenu(7))
+                else if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.MENU_ENTER))
                 {
 
                     if (menucur == 0)

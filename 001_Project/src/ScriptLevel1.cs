@@ -260,7 +260,7 @@ public class ScriptLevel1 : MonoBehaviour
 			if (ScriptSystemMenu.gettruemenu() == false)
 			{
 
-				if (ScriptHisyo.getKeyMenu(11))
+				if (ScriptHisyo.getKeyMenu((int)ScriptHisyo.KEY_MENU.JUMP))
 				{
 
 					if (msgwswitch == false)

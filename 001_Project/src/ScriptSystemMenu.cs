@@ -62,13 +62,13 @@ public class ScriptSystemMenu: MonoBehaviour {
                 }
                 else if (ScriptController.menu_down) {
                     btncur ++;
-                    if (9 < btncur) {
-                        btncur = 2;
+                    if ((int)MENU.BOTTOM8 < btncur) {
+                        btncur = (int)MENU.BOTTOM1;
                     }
-                    while (!btnOn[btncur -2]) {
+                    while (!btnOn[btncur - (int)MENU.BOTTOM1]) {
                         btncur ++;
-                        if (9 < btncur) {
-                            btncur = 2;
+                        if ((int)MENU.BOTTOM8 < btncur) {
+                            btncur = (int)MENU.BOTTOM1;
                         }
                     }
 				    showCur(btncur);
@@ -76,13 +76,13 @@ public class ScriptSystemMenu: MonoBehaviour {
                 }
                 else if (ScriptController.menu_up) {
                     btncur --;
-                    if (btncur < 2) {
-                        btncur = 9;
+                    if (btncur < (int)MENU.BOTTOM1) {
+                        btncur = (int)MENU.BOTTOM8;
                     }
-                    while (!btnOn[btncur -2]) {
+                    while (!btnOn[btncur - (int)MENU.BOTTOM1]) {
                         btncur --;
-                        if (btncur < 2) {
-                            btncur = 9;
+                        if (btncur < (int)MENU.BOTTOM1) {
+                            btncur = (int)MENU.BOTTOM8;
                         }
                     }
 				    showCur(btncur);
@@ -93,7 +93,7 @@ public class ScriptSystemMenu: MonoBehaviour {
 					String smenu = (String)sinamenu[menumode];
 					strArray = smenu.Split(KUGIRI[0]);
 					String selmenu;
-					selmenu = strArray[btncur - 2];
+					selmenu = strArray[btncur - (int)MENU.BOTTOM1];
                     setMenuMode(selmenu);
                     gTimer = 0.2f;
                 }
@@ -102,8 +102,8 @@ public class ScriptSystemMenu: MonoBehaviour {
                     px = (int)ScriptController.getPixCurX(1280);
                     py = 720 - (int)ScriptController.getPixCurY(720);
 				    for (int i = 0; i < MAXBUTTON; i ++) {
-				        if (btnOn[i] && btnx1[i] < px && px < btnx2[i] && btny1[i] < py && py < btny2[i] && btncur != 2 +i) {
-                            btncur = 2 +i;
+				        if (btnOn[i] && btnx1[i] < px && px < btnx2[i] && btny1[i] < py && py < btny2[i] && btncur != (int)MENU.BOTTOM1 + i) {
+                            btncur = (int)MENU.BOTTOM1 + i;
 				            showCur(btncur);
 				        }
 				    }
@@ -200,10 +200,10 @@ public class ScriptSystemMenu: MonoBehaviour {
         ScriptMsgWindow.setDecoShadow(MENUDECO, true);
         ScriptMsgWindow.clearMesW(msgw);
         ScriptMsgWindow.addMesW(msgw, moji, MENUDECO, String.Empty);
-        btnx1[menu - 2] = 16;
-        btny1[menu - 2] = (int)(yy + 8);
-        btnx2[menu - 2] = (int)(xx + 500);
-        btny2[menu - 2] = (int)(yy + 32 + 16);
+        btnx1[menu - (int)MENU.BOTTOM1] = 16;
+        btny1[menu - (int)MENU.BOTTOM1] = (int)(yy + 8);
+        btnx2[menu - (int)MENU.BOTTOM1] = (int)(xx + 500);
+        btny2[menu - (int)MENU.BOTTOM1] = (int)(yy + 32 + 16);
     }
     private static void hideBot(int menu) {
         int msgw = 0;

@@ -222,12 +222,12 @@ public class ScriptCGLayer : MonoBehaviour {
 		float w = getTexWidth(i);
 		float h = getTexHeight(i);
 		float rate;
-		if(unite == 2){
+		if(unite == (int)UNITE.HEIGHT){
 			rate = 720f / h;
 			w *= rate;
 			h *= rate;
 		}
-		else if(unite == 1){
+		else if(unite == (int)UNITE.WIDTH){
 			rate = 1280f/w;
 			w *= rate;
 			h *= rate;
