@@ -51,9 +51,7 @@ public class ScriptController : MonoBehaviour
     if( 0 < Input.touchCount)
     {
       // タッチ座標
-      Touch firstTouch = Input.GetTouch(0);
-      Vector2 pos = firstTouch.position;
-      cursor_x = (int)pos.x;
+      cursor_x = (int)Input.GetTouch(0).position.x;
       cursor_y = (int)Input.GetTouch(0).position.y;
     }
     else
@@ -221,14 +219,14 @@ public class ScriptController : MonoBehaviour
 
 	// カーソルの現在の座標
 	public static float getPixCurX(int screen_w){
-    float ret = (float)cursor_x / (float)Screen.width;
+    float ret = (float)cursor_x / Screen.width;
     ret *= screen_w;
 		return ret;
 	}
 
 	// カーソルの現在の座標
 	public static float getPixCurY(int screen_h){
-    float ret = (float)cursor_y / (float)Screen.height;
+    float ret = (float)cursor_y / Screen.height;
     ret *= screen_h;
 		return ret;
 	}

@@ -511,7 +511,6 @@ public class ScriptHisyo : MonoBehaviour {
 	// ２D-CG-ATS　関連のスタブ
 	///////////////////////////////////////
 	public static void set2DCG(string s, int layer){
-		float tl = (float)layer;
 	}
 
 	public static void show2DCG(string resfile, int layer){

@@ -597,8 +597,7 @@ public class ScriptLevel1 : MonoBehaviour
 		//ロード時のロジック
 
 		//値の退避
-		Hashtable savedataclone = new Hashtable();
-		savedataclone = (Hashtable)savedata.Clone();
+		Hashtable savedataclone = (Hashtable)savedata.Clone();
 
 		//ゲームシステムの初期化
 		initSystem();
@@ -630,8 +629,7 @@ public class ScriptLevel1 : MonoBehaviour
 
 			if (txtcolumn1[0] == "アンカー" && txtcolumn1[1] == (string)savedataclone["anchor"])
 			{
-				string work1 = (string)savedataclone["sinaline"];
-				scenacnt += int.Parse(work1);
+				scenacnt += int.Parse((string)savedataclone["sinaline"]);
 				break;
 			}
 		}
@@ -1055,8 +1053,6 @@ public class ScriptLevel1 : MonoBehaviour
 
 		int scenacnt1 = txtdata.Length - 1;
 
-		string work1;
-
 		//--------------------------------
 		//テキストデータの最後まで続ける
 		//--------------------------------
@@ -1071,8 +1067,7 @@ public class ScriptLevel1 : MonoBehaviour
 				txtstr = txtdata[scenacnt++];
 			
 				//セーブデータのシナリオの行数を足す処理
-				work1 = (string)savedata["sinaline"];
-				savedata["sinaline"] = string.Empty + (int.Parse(work1) + 1);
+				savedata["sinaline"] = string.Empty + (int.Parse((string)savedata["sinaline"]) + 1);
 		
 				//コメント文は回避
 				if (txtstr.IndexOf("//") == 0)
@@ -1237,13 +1232,10 @@ public class ScriptLevel1 : MonoBehaviour
 			{
 				filename = filedir[0] + syosai[3];
 			}
-			work1 = syosai[4];
-			x = int.Parse(work1);
-			work1 = syosai[5];
-			y = int.Parse(work1);
+			x = int.Parse(syosai[4]);
+			y = int.Parse(syosai[5]);
 
-			work1 = (string)sinalayer[txtcolumn[1]];
-			int layer = int.Parse(work1);
+			int layer = int.Parse((string)sinalayer[txtcolumn[1]]);
 
 			//ユーザー拡張
 			savedata["layer" + layer] = type + KUGIRI + txtcolumn[1] + KUGIRI + txtcolumn[2];
@@ -1265,26 +1257,20 @@ public class ScriptLevel1 : MonoBehaviour
 				filename = filedir[0] + syosai[3];
 			}
 
-			work1 = (string)sinalayer[txtcolumn[1]];
-			int layer_1 = int.Parse(work1);
+			int layer_1 = int.Parse((string)sinalayer[txtcolumn[1]]);
 
 			//ユーザー拡張
 			savedata["layer" + layer_1] = type + KUGIRI + txtcolumn[1] + KUGIRI + txtcolumn[2];
 
-			work1 = syosai[13];
-			float hiritu = float.Parse(work1);
-			work1 = syosai[14];
-			float siroY = float.Parse(work1);
+			float hiritu = float.Parse(syosai[13]);
+			float siroY = float.Parse(syosai[14]);
 
 			showCGChara(filename, layer_1 * LAYERHOSEI, 0, (int)(0 + siroY), hiritu);
 			animelayer[chari * LAYERHOSEI + 0] = layer_1 * LAYERHOSEI;
 
-			work1 = syosai[7];
-			int mesx = int.Parse(work1);
-			work1 = syosai[8];
-			int mesy = int.Parse(work1);
-			work1 = syosai[13];
-			hiritu = float.Parse(work1);
+			int mesx = int.Parse(syosai[7]);
+			int mesy = int.Parse(syosai[8]);
+			hiritu = float.Parse(syosai[13]);
 
 			if (syosai[4] == string.Empty)
 			{
@@ -1332,12 +1318,9 @@ public class ScriptLevel1 : MonoBehaviour
 				gBlinkInterval[chari] = animeTimer[chari] + UnityEngine.Random.value;
 			}
 			
-			work1 = syosai[11];
-			mesx = int.Parse(work1);
-			work1 = syosai[12];
-			mesy = int.Parse(work1);
-			work1 = syosai[13];
-			hiritu = float.Parse(work1);
+			mesx = int.Parse(syosai[11]);
+			mesy = int.Parse(syosai[12]);
+			hiritu = float.Parse(syosai[13]);
 
 			if (syosai[9] == string.Empty)
 			{
@@ -1367,17 +1350,12 @@ public class ScriptLevel1 : MonoBehaviour
 		else if (type == "msgtext")
 		{
 
-			work1 = syosai[4];
-			x = int.Parse(work1);
-			work1 = syosai[5];
-			y = int.Parse(work1);
-			work1 = syosai[6];
-			w = int.Parse(work1);
-			work1 = syosai[7];
-			h = int.Parse(work1);
+			x = int.Parse(syosai[4]);
+			y = int.Parse(syosai[5]);
+			w = int.Parse(syosai[6]);
+			h = int.Parse(syosai[7]);
 
-			work1 = (string)sinalayer[txtcolumn[1]];
-			layer1 = int.Parse(work1);
+			layer1 = int.Parse((string)sinalayer[txtcolumn[1]]);
 
 			//ユーザー拡張
 			savedata["msgtext"] = type + KUGIRI + txtcolumn[1] + KUGIRI + txtcolumn[2];
@@ -1402,17 +1380,12 @@ public class ScriptLevel1 : MonoBehaviour
 				filename = filedir[0] + syosai[3];
 			}
 			
-			work1 = syosai[4];
-			x = int.Parse(work1);
-			work1 = syosai[5];
-			y = int.Parse(work1);
-			work1 = syosai[6];
-			w = int.Parse(work1);
-			work1 = syosai[7];
-			h = int.Parse(work1);
+			x = int.Parse(syosai[4]);
+			y = int.Parse(syosai[5]);
+			w = int.Parse(syosai[6]);
+			h = int.Parse(syosai[7]);
 
-			work1 = (string)sinalayer[txtcolumn[1]];
-			layer1 = int.Parse(work1);
+			layer1 = int.Parse((string)sinalayer[txtcolumn[1]]);
 
 			indicatorlayer = layer1 * LAYERHOSEI + 1;
 
@@ -1428,11 +1401,9 @@ public class ScriptLevel1 : MonoBehaviour
 			filename = filedir[0] + syosai[3];
 			savedata["sound"] = type + KUGIRI + txtcolumn[1] + KUGIRI + txtcolumn[2];
 
-			work1 = syosai[4];
-			int loop = int.Parse(work1);
+			int loop = int.Parse(syosai[4]);
 
-			work1 = filedir[2];
-			int layer1x = int.Parse(work1);
+			int layer1x = int.Parse(filedir[2]);
 
 			showSound(layer1x, filename, loop, txtcolumn[4]);
 		}
@@ -1474,8 +1445,7 @@ public class ScriptLevel1 : MonoBehaviour
 			{
 				filename = filedir[1] + txtcolumn[3];
 
-				work1 = filedir[2];
-				int layer_2 = int.Parse(work1);
+				int layer_2 = int.Parse(filedir[2]);
 
 				showSound(layer_2, filename, 1, string.Empty);
 				

@@ -240,7 +240,7 @@ public class ScriptMsgWindow : MonoBehaviour
 			}
 			else if (control == "rubi")
 			{
-				int rt1stpos = gaddText[msgwid].IndexOf (string.Concat("<rt>"));
+				int rt1stpos = gaddText[msgwid].IndexOf ("<rt>");
 				if (rt1stpos == -1)
 				{
 					Debug.Log ("<rubi>に<rt>タグがありません");
@@ -250,7 +250,7 @@ public class ScriptMsgWindow : MonoBehaviour
 					Debug.Log (gaddText[msgwid].Substring(0, rt1stpos));
 				}
 				
-				int rtuntil = gaddText[msgwid].IndexOf (string.Concat("</rt>"));
+				int rtuntil = gaddText[msgwid].IndexOf ("</rt>");
 				if (rtuntil == -1)
 				{
 					Debug.Log ("<rubi>に閉じ</rt>タグがありません");
@@ -260,7 +260,7 @@ public class ScriptMsgWindow : MonoBehaviour
 					Debug.Log (gaddText[msgwid].Substring(rt1stpos + 4, rtuntil - rt1stpos - 4));
 				}
 
-				int rubiendpos = gaddText[msgwid].IndexOf (string.Concat("</rubi>"));
+				int rubiendpos = gaddText[msgwid].IndexOf ("</rubi>");
 				if(rubiendpos == -1){
 				 	Debug.Log ("<rubi>に閉じタグがありません");
 				}

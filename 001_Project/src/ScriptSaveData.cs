@@ -85,21 +85,15 @@ public class ScriptSaveData : MonoBehaviour {
 	//配列から取得
 	//int
 	public static int getInt(int idx) {
-		int data = 0;
-		data = data_int[idx];
-		return data;
+		return data_int[idx];
 	}
 	//Float
 	public static float getFloat(int idx) {
-		float data = 0.0f;
-		data = data_float[idx];
-		return data;
+		return data_float[idx];
 	}
 	//String
 	public static string getString(int idx) {
-		string data = null;
-		data = data_string[idx];
-		return data;
+		return data_string[idx];
 	}
 	//Hashtable
 	public static Hashtable getHashtable(int idx) {

@@ -109,19 +109,19 @@ public class ScriptText : MonoBehaviour
 	
 	public static void setCol255(int idx, int r, int g, int b, int a)
 	{
-		float fr = (float)r / 255.0f;
-		float fg = (float)g / 255.0f;
-		float fb = (float)b / 255.0f;
-		float fa = (float)a / 255.0f;
+		float fr = r / 255.0f;
+		float fg = g / 255.0f;
+		float fb = b / 255.0f;
+		float fa = a / 255.0f;
 		
 		dep_setColor(idx, fr, fg, fb, fa);
 	}
 	
 	public static void setCol255(int idx, int r, int g, int b)
 	{
-		float fr = (float)r / 255.0f;
-		float fg = (float)g / 255.0f;
-		float fb = (float)b / 255.0f;
+		float fr = r / 255.0f;
+		float fg = g / 255.0f;
+		float fb = b / 255.0f;
 		float fa = dep_getColorA(idx);
 		
 		dep_setColor(idx, fr, fg, fb, fa);
@@ -264,7 +264,7 @@ public class ScriptText : MonoBehaviour
 	
 	static void dep_unloadVram(int idx)
 	{
-		int ret = ScriptObject.delObj(gobj[idx]);
+		ScriptObject.delObj(gobj[idx]);
 	}
 
 	static void dep_copyAtoB(int idx_a, int idx_b)

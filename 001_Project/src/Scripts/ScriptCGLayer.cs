@@ -308,8 +308,7 @@ public class ScriptCGLayer : MonoBehaviour {
 	}
 	
 	public static int setCG(string filename, bool alpha){
-		int idx = -1;
-		idx = dep_getIdx();
+		int idx = dep_getIdx();
 		if(0 <= idx){
 			idx = setCG(idx, filename, alpha);
 		}
@@ -526,9 +525,7 @@ public class ScriptCGLayer : MonoBehaviour {
 
 	public static int dep_setTexture(int idx, string filename){
 
-		Texture2D tex2d = new Texture2D(4,4);
-
-		tex2d = (Texture2D)Resources.Load(filename);
+		Texture2D tex2d = (Texture2D)Resources.Load(filename);
 
 		if(tex2d==null)
 		{
@@ -540,7 +537,6 @@ public class ScriptCGLayer : MonoBehaviour {
 		gPriority[idx] = 10;
 		setName(idx,filename);
 
-		tex2d = null;
 		Resources.UnloadUnusedAssets();
 
 		return idx;
@@ -563,7 +559,7 @@ public class ScriptCGLayer : MonoBehaviour {
 			string n = getName(idx);
 			if(n != string.Empty){
 				string[] s = n.Split(',');
-				Debug.Log(string.Empty + s[0]);
+				Debug.Log(s[0]);
 				ret = int.Parse(s[0]);
 			}
 		}

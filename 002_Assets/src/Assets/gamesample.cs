@@ -110,7 +110,7 @@ public class gamesample : MonoBehaviour
         if ((float)(16.0 / 9.0) > (float)Screen.width/Screen.height)
         {//横長
             gameWidth = Screen.width;
-            gameHeight = (int)((Screen.width * 9) / 16);
+            gameHeight = (Screen.width * 9) / 16;
             if (gameHeight%2==1) gameHeight++;
             gameLeft = 0;
             gameTop = (Screen.height - gameHeight) / 2;
@@ -118,7 +118,7 @@ public class gamesample : MonoBehaviour
         }
         else
         {//縦長
-            gameWidth = (int)((Screen.height * 16) / 9);
+            gameWidth = (Screen.height * 16) / 9;
             if (gameWidth % 2 == 1) gameWidth++;
             gameHeight = Screen.height;
             gameLeft = (Screen.width - gameWidth) / 2;
@@ -219,7 +219,6 @@ public class gamesample : MonoBehaviour
     // テクスチャ読み込み
     static void LoadTexture(int texid, string filename)
     {
-        gameTexture[texid] = new Texture2D(4, 4);
         gameTexture[texid] = (Texture2D)Resources.Load(filename);
     }
     // 平面生成
@@ -340,9 +339,7 @@ public class gamesample : MonoBehaviour
                     UnityEngine.Debug.Log("getInDev touch err");
                 }
 
-                Touch value = Input.GetTouch(v);
-                Vector2 position = value.position;
-                devdata.x = position.x;
+                devdata.x = Input.GetTouch(v).position.x;
                 devdata.y = Input.GetTouch(v).position.y;
                 // 正規化　スクリーン座標系に変換
                 devdata.x = (int)((devdata.x - gameLeft) * 1280 / gameWidth);
