@@ -13,7 +13,7 @@ public class ScriptUtility
 		gsyokika = flag;
 	}
 
-	// half-width units: a full-width character counts two
+	// 半角単位の幅: 全角文字は２と数える
 	static int getWidthHalf(char moji)
 	{
 		if (moji < 0x80 || (0xFF61 <= moji && moji <= 0xFF9F))
@@ -49,7 +49,7 @@ public class ScriptUtility
 		return ret;
 	}
 
-	// lines of len full-width characters, at least four
+	// 全角 len 文字ずつの行に分ける（最低４行）
 	public static string[] getTextPage(string moji, int len)
 	{
 		List<string> page = new List<string>();

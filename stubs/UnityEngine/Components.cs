@@ -108,7 +108,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
+		internal Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
