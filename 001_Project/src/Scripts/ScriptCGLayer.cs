@@ -96,13 +96,9 @@ public class ScriptCGLayer : MonoBehaviour {
 			if(i < 0){
 				return;
 			}
-			gLayer[layer] = i;
-			showCG(i);
 		}
-		else{
-			gLayer[layer] = i;
-			showCG(i);
-		}
+		gLayer[layer] = i;
+		showCG(i);
 
 		float w = getTexWidth(i);
 		float h = getTexHeight(i);
